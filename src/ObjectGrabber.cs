@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Animations.Rigging;
 using UnityEngine.InputSystem;
-using static UnityEngine.GraphicsBuffer;
 
 public class ObjectGrabber : MonoBehaviour
 {
@@ -190,7 +189,8 @@ public class ObjectGrabber : MonoBehaviour
     {
         if (CurrentlyGrabbing is GrabableFood food)
         {
-            
+            ReleaseHeldItem();
+            Destroy(food.gameObject);
         }
     }
 }

@@ -24,7 +24,6 @@ public class PhysicsMovement : MonoBehaviour
     private void Update()
     {
         _moveInput = _moveAction.action.ReadValue<Vector2>();
-        _moveInput = _camera.transform.right * _moveInput.x + _camera.transform.forward * _moveInput.y;
     }
     [SerializeField] private float _maxSpeed;
 
@@ -40,6 +39,7 @@ public class PhysicsMovement : MonoBehaviour
             break;
 
         }
+        foreach (SyncPhysicsObjects syncObject in _syncObjects) syncObject.SyncToAnimation();
 
         float moveMagnitude = _moveInput.magnitude;
         Vector3 dir = transform.forward * Vector3.Dot(transform.forward, _rigidbody.linearVelocity);

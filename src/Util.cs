@@ -1,0 +1,8 @@
+public static class Util
+{
+    public enum ItemType
+    {
+        Egg,
+        Vegetable
+    }
+}
