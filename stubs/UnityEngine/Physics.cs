@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         private static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
 
-        internal static IEnumerable<T> Active<T>() =>
+        internal static T[] Active<T>() =>
             GameObject.Scene.Where(o => o.ActiveInHierarchy).SelectMany(o => o.Components.OfType<T>()).ToArray();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>

@@ -57,7 +57,7 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in target.Components.OfType<MonoBehaviour>().ToArray()) Call(behaviour, message, args);
         }
 
-        private static MonoBehaviour[] Behaviours() => Physics.Active<MonoBehaviour>().ToArray();
+        private static MonoBehaviour[] Behaviours() => Physics.Active<MonoBehaviour>();
 
         private static void Call(MonoBehaviour behaviour, string name, params object[] args)
         {
