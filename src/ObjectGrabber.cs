@@ -46,18 +46,22 @@ public class ObjectGrabber : MonoBehaviour
         _ikHintLerpTime = 0;
         _grabAction.action.performed += OnGrab;
     }
+    private void OnDestroy()
+    {
+        _grabAction.action.performed -= OnGrab;
+    }
     private void Update()
     {
         Collider[] detectedColliders = Physics.OverlapSphere(transform.position + _grabOffset, _grabRadius, _grabbableLayer);
         detectedColliders = detectedColliders?.Where(o => o?.GetComponent<GrabableObject>()?.CanBeGrabbed ?? true).ToArray();
         if (detectedColliders.Length > 0)
         {
-            GrabableObject newTarget = LookTarget = detectedColliders.OrderBy(x =>
+            GrabableObject newTarget = detectedColliders.OrderBy(x =>
                 ((x.transform.position - transform.position)).sqrMagnitude
             ).FirstOrDefault().GetComponentInParent<GrabableObject>();
             if (newTarget != LookTarget)
             {
-                LookTarget.SetTargeted(false);
+                StopLooking();
             }
             LookTarget = newTarget;
 

@@ -25,7 +25,7 @@ public class PlayerController : MonoBehaviour
         {
             transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(lookDirection), _rotateSpeed * Time.deltaTime);
             if (!_walkingAudio.isPlaying) _walkingAudio.Play();
-            _walkingAudio.pitch = movement.magnitude * _walkingAudioSpeedMultiplier;
+            _walkingAudio.pitch = new Vector2(movement.x, movement.z).magnitude * _walkingAudioSpeedMultiplier;
 
         }
         else

@@ -87,7 +87,7 @@ public class PlayerProgression : MonoBehaviour
 
     private void Update()
     {
-        if(progression == 1 || progression == 3)
+        if(progression == 1 || progression == 3 || progression == 4)
         {
             if (_grabber.CurrentlyGrabbing is not GrabableFood) return;
             progression = 2;

@@ -31,6 +31,8 @@ public class SimplePhysicsMovement : MonoBehaviour
     public void Lock()
     {
         _isLocked = true;
+        if (_walkingAudio) _walkingAudio.Stop();
+        _animator.SetFloat("Speed", 0);
     }
     public void Unlock()
     {

@@ -83,6 +83,6 @@ public class MovementTests
         Assert.Equal(new Vector3(2f, 0.5f, 0f).ToString(), _body.transform.position.ToString());
         Assert.True(_body.transform.forward.x > 0.99f);
         Assert.True(walking.isPlaying);
-        Assert.Equal(System.MathF.Sqrt(5f) * 0.5f, walking.pitch, 3);
+        Assert.Equal(0.5f, walking.pitch, 3);
     }
 }

@@ -32,6 +32,8 @@ public class StoryTests
         Play(seconds);
     }
 
+    private static GameObject Prompt(GrabableFood food) => food.GetComponentsInChildren<Transform>().Single(t => t.gameObject.name == "Prompt").gameObject;
+
     private void Grab() => _scene.GrabAction.action.Perform();
 
     [Fact]
@@ -76,8 +78,14 @@ public class StoryTests
         Grab();
         Assert.False(_scene.Grabber.CurrentlyGrabbing);
         Visit(13f);
-        GameObject prompt = _scene.Egg.GetComponentsInChildren<Transform>().Single(t => t.gameObject.name == "Prompt").gameObject;
+        GameObject prompt = Prompt(_scene.Egg);
         Assert.True(prompt.activeSelf);
+        _scene.Vegetable.transform.position = new Vector3(1f, 1f, 14f);
+        Raccoon.position = new Vector3(1f, 1f, 13f);
+        Play(0.1f);
+        Assert.False(prompt.activeSelf);
+        Assert.True(Prompt(_scene.Vegetable).activeSelf);
+        Visit(13f);
         Grab();
         Assert.Same(_scene.Egg, _scene.Grabber.CurrentlyGrabbing);
         Visit(11f);
