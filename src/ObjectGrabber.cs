@@ -57,7 +57,7 @@ public class ObjectGrabber : MonoBehaviour
         if (detectedColliders.Length > 0)
         {
             GrabableObject newTarget = detectedColliders.OrderBy(x =>
-                ((x.transform.position - transform.position)).sqrMagnitude
+                (x.transform.position - transform.position).sqrMagnitude
             ).FirstOrDefault().GetComponentInParent<GrabableObject>();
             if (newTarget != LookTarget)
             {
@@ -95,7 +95,7 @@ public class ObjectGrabber : MonoBehaviour
             if (_ikHintLerpTime <= 1) _ikHintLerpTime += Time.deltaTime / _followTargetTime;
         }
         else if(!isLooking && _ikHintLerpTime <= 1) {
-            if (_ikHintLerpTime <= 1) _ikHintLerpTime += Time.deltaTime / _followTargetTime;
+            _ikHintLerpTime += Time.deltaTime / _followTargetTime;
             _upperBodyRig.weight = Mathf.Lerp(1, 0, _ikHintLerpTime);
             _headHint.position = Vector3.Lerp(_startLookPos, _headBasePos.position, _ikHintLerpTime);
             if(!CurrentlyGrabbing)
@@ -150,7 +150,7 @@ public class ObjectGrabber : MonoBehaviour
     {
         if (!CurrentlyGrabbing)
         {
-            if (LookTarget && LookTarget != null)
+            if (LookTarget)
             {
                 CurrentlyGrabbing = LookTarget;
                 CurrentlyGrabbing.transform.position = _holdPos.position;
