@@ -48,14 +48,14 @@ public class SimplePhysicsMovement : MonoBehaviour
     {
         if (_isLocked) return;
         int bufferLength = Physics.SphereCastNonAlloc(_rigidbody.position, 0.1f, transform.up * -1, _hits, 0.5f);
-        bool _isGrounded = false;
+        bool isGrounded = false;
         for (int i = 0; i < bufferLength; i++)
         {
             if (_hits[i].transform.root == transform) continue;
-            _isGrounded = true;
+            isGrounded = true;
             break;
         }
-        if (!_isGrounded)
+        if (!isGrounded)
         {
             _rigidbody.AddForce(Vector3.down * 10);
         }
