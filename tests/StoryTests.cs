@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs of the raccoon's scene, played through example/'s scene 0 as the start plays it.
+// The raccoon's story, played through example/'s scene 0 as the start plays it.
 public class StoryTests
 {
     private readonly RaccoonScene _scene;
